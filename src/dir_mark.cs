@@ -1,0 +1,59 @@
+using System;
+
+
+
+
+
+
+[Serializable]
+public class dir_mark : UnityEngine.MonoBehaviour
+{
+    public mark_sys mark_sys;
+    public UnityEngine.GameObject fk;
+    public UnityEngine.GameObject[] dir_mark_all;
+    public float dot_value;
+    public virtual void Start()
+    {
+        this.dir_mark_all = new UnityEngine.GameObject[20];
+        int i;
+        i = default(int);
+        for(; i < 20; i++) 
+        {
+            this.dir_mark_all[i] = (UnityEngine.GameObject)(UnityEngine.Object.Instantiate((UnityEngine.Object)(this.fk), this.fk.transform.position, this.fk.transform.rotation));
+            this.dir_mark_all[i].transform.parent = this.fk.transform.parent;
+            this.dir_mark_all[i].transform.localScale = this.fk.transform.localScale;
+        }
+    }
+    public virtual void Update()
+    {
+        int i;
+        i = default(int);
+        for(; i < UnityScript.Lang.Extensions.get_length((System.Array)(this.dir_mark_all)); i++) 
+        {
+            if(i < UnityScript.Lang.Extensions.get_length((System.Array)(this.mark_sys.enemy)))
+            {
+                if((bool)(UnityEngine.Object)this.mark_sys.enemy[i])
+                {
+                    this.dir_mark_all[i].transform.forward = ((this.mark_sys.enemy[i].transform.position-(this.mark_sys.transform.position+this.mark_sys.transform.forward*3))).normalized;
+                    this.dot_value = UnityEngine.Vector3.Dot(this.dir_mark_all[i].transform.forward, this.transform.forward);
+                    if(this.dot_value > 0.98f || !(this.dot_value >= -0.98f))this.dir_mark_all[i].transform.localPosition = new UnityEngine.Vector3(0, 700, 0);
+                    else
+                    {
+                        this.dir_mark_all[i].transform.localPosition = UnityEngine.Vector3.zero;
+                        UnityEngine.Vector3 pos = this.dir_mark_all[i].transform.localPosition;
+                        pos.z = 2;
+                        this.dir_mark_all[i].transform.localPosition = pos;
+                    }
+                     
+                }
+                else this.dir_mark_all[i].transform.localPosition = new UnityEngine.Vector3(0, 700, 0);
+                 
+            }
+            else this.dir_mark_all[i].transform.localPosition = new UnityEngine.Vector3(0, 700, 0);
+             
+        }
+    }
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+[System.Serializable]
+public class smork_trail : MonoBehaviour
+{
+	public float force;
+
+	public TrailRenderer trailRenderer;
+
+	
+	public smork_trail()
+	{
+	}
+	
+	public virtual void Start()
+	{
+		GetComponent<Rigidbody>().drag = Random.Range(0, 1);
+		trailRenderer.endWidth = 1f + Random.value * 6f;
+		trailRenderer.startWidth = 0.1f + Random.value * 0.5f;
+		trailRenderer.time = 0.3f + Random.value * 4f;
+		GetComponent<Rigidbody>().useGravity = true;
+		trailRenderer.enabled = true;
+		GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(0f - force, force), Random.Range(0f, force), Random.Range(0f - force, force)) * (0.5f + Random.value));
+		Object.Destroy(gameObject, trailRenderer.endWidth + 2f);
+	}
+	
+	public virtual void Main()
+	{
+	}
+}
