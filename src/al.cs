@@ -69,10 +69,10 @@ public class al : UnityEngine.MonoBehaviour
         this.cur_plane = (UnityEngine.GameObject)(object)(UnityEngine.Object.Instantiate((UnityEngine.Object)(this.player_all[id_in]), new UnityEngine.Vector3(0, 1, 0), this.transform.rotation));
         this.cur_plane.transform.localScale = new UnityEngine.Vector3(2,2,2);
         plane_sys plane = null;
-        plane = (plane_sys)(((UnityEngine.Component)(this.cur_plane)).GetComponent("plane_sys"));
+        plane = (plane_sys)(this.cur_plane.GetComponent("plane_sys"));
         plane.stop = true;
         ai_sys ai = null;
-        ai = (ai_sys)(((UnityEngine.Component)(this.cur_plane)).GetComponent("ai_sys"));
+        ai = (ai_sys)(this.cur_plane.GetComponent("ai_sys"));
         ((UnityEngine.Behaviour)(ai)).enabled = false;
         plane.machinegun_sys.Start();
         plane.machinegun_sys.machinegun_damage = (int)(plane.machinegun_damage);
@@ -115,9 +115,9 @@ public class al : UnityEngine.MonoBehaviour
         UnityEngine.GameObject player = null;
         player = (UnityEngine.GameObject)(UnityEngine.Object.Instantiate((UnityEngine.Object)(this.player_all[loading.plane_id]), new UnityEngine.Vector3(0, 140, -100), this.transform.rotation));
         plane_info info = null;
-        info = (plane_info)(((UnityEngine.Component)(player)).GetComponent("plane_info"));
+        info = (plane_info)(player.GetComponent("plane_info"));
         plane_sys plane = null;
-        plane = (plane_sys)(((UnityEngine.Component)(player)).GetComponent("plane_sys"));
+        plane = (plane_sys)(player.GetComponent("plane_sys"));
         plane.machinegun_damage = (float)(plane.machinegun_damage*(1+0.025f*UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lv", loading.plane_id.ToString()), "mg"))));
         plane.shootgun_damage = (float)(plane.shootgun_damage*(1+0.025f*UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lv", loading.plane_id.ToString()), "sg"))));
         plane.sniper_damage = (float)(plane.sniper_damage*(1+0.025f*UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lv", loading.plane_id.ToString()), "sn"))));
@@ -127,7 +127,7 @@ public class al : UnityEngine.MonoBehaviour
         plane.plane_enegy_max = (float)(plane.plane_enegy_max*(1+0.015f*UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lv", loading.plane_id.ToString()), "energy"))));
         plane.setup_main_player();
         ai_sys ai = null;
-        ai = (ai_sys)(((UnityEngine.Component)(player)).GetComponent("ai_sys"));
+        ai = (ai_sys)(player.GetComponent("ai_sys"));
         ((UnityEngine.Behaviour)(ai)).enabled = false;
         if((bool)(UnityEngine.Object)this.bianjie)this.bianjie.player = (UnityEngine.GameObject)(player);
          

@@ -28,7 +28,7 @@ public class machinegun_sys : MonoBehaviour
 /// Sets up one muzzle and one flash per child. If a muzzle has several children, only the last one
 /// is kept as its flash, and every one of them is hidden.
 /// </summary>
-void Start ()
+public void Start ()
 {
 	machinegun_dis = 130;
 	machinegun_overheat_count = 0;
