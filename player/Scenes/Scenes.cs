@@ -11,6 +11,7 @@ public static partial class Scenes
         Engine.scenes["logo"] = () => new GameObject("logo").AddComponent<logo>();
         Engine.scenes["loading"] = () => new GameObject("loading").AddComponent<loading>();
         Engine.scenes["help"] = Help;
+        Engine.scenes["ingame"] = Ingame;
     }
 
     static void Help()

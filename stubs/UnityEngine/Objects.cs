@@ -130,7 +130,31 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type) => Attach((Component)Activator.CreateInstance(type));
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type);
+            if (c is MonoBehaviour) SerializedDefaults(c, 0);
+            return Attach(c);
+        }
+
+        // As Unity's serializer does, a script's public string, array and serializable class fields
+        // are never null: they start as "", an empty array or a new instance.
+        static void SerializedDefaults(object target, int depth)
+        {
+            foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.GetValue(target) != null || f.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (depth < 7 && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object inner = Activator.CreateInstance(t);
+                    SerializedDefaults(inner, depth + 1);
+                    f.SetValue(target, inner);
+                }
+            }
+        }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
