@@ -14,6 +14,8 @@ public class plane_manager : MonoBehaviour
 
 	public string plane_data;
 
+	public Transform[] spawn_pos;
+
 	
 	public plane_manager()
 	{
@@ -132,7 +134,7 @@ public class plane_manager : MonoBehaviour
 	
 	public virtual IEnumerator reborn(float time_in, int pos_id)
 	{
-		Transform rand_pos = null;
+		Transform rand_pos = spawn_pos[pos_id];
 		transform.position = rand_pos.position;
 		transform.rotation = rand_pos.rotation;
 		yield return new WaitForSeconds(time_in);

@@ -20,6 +20,10 @@ public static partial class Scenes
     {
         Transform holder = Inactive(Obj("prefabs")).transform;
         GameObject[] planes = PlanePrefabs(holder);
+        Transform[] spawn = { Obj("spawn0", null, -100, 150, -150).transform, Obj("spawn1", null, 100, 160, -150).transform,
+            Obj("spawn2", null, 0, 170, 150).transform };
+        spawn[2].eulerAngles = new Vector3(0, 180, 0);
+        foreach (GameObject plane in planes) plane.GetComponent<plane_manager>().spawn_pos = spawn;
 
         GameObject camera = Obj("Main Camera");
         camera.tag = "MainCamera";
