@@ -46,7 +46,7 @@ public class ai_sys : MonoBehaviour
 	}
 	public void find_near_enemy()
 	{
-		enemy_dis = 9999;
+		enemy_dis = enemy_bad_dis = 9999;
 
 		enemy_all  = GameObject.FindGameObjectsWithTag(enemytag);
 		for(int i=0;i<enemy_all.Length;i++)
@@ -74,7 +74,7 @@ public class ai_sys : MonoBehaviour
 				}
 				else
 				{
-					if(enemy_dis > now_dis)
+					if(enemy_bad_dis > now_dis)
 					{
 						enemy_bad_dis = now_dis ;
 						enemy_bad = obj;
