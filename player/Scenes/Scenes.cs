@@ -12,6 +12,7 @@ public static partial class Scenes
         Engine.scenes["loading"] = () => new GameObject("loading").AddComponent<loading>();
         Engine.scenes["help"] = Help;
         Engine.scenes["ingame"] = Ingame;
+        Engine.scenes["mainbar"] = Mainbar;
     }
 
     static void Help()

@@ -1,0 +1,11 @@
+using System;
+
+
+[Serializable]
+public class mainbar_ui : UnityEngine.MonoBehaviour
+{
+    public virtual void ui_com_iap(int coin)
+    {
+        UnityEngine.PlayerPrefs.SetInt("money", UnityEngine.PlayerPrefs.GetInt("money")+coin);
+    }
+}
