@@ -73,3 +73,31 @@ public class EffectsAndAdsTests
         Assert.Contains("Adunion4Unity.EndCallback", output.ToString());
     }
 }
+
+public class MenuSceneryTests
+{
+    [Fact]
+    public void Menu_scenery_spins_slowly_the_camera_shakes_near_its_start_and_the_mask_fades()
+    {
+        Play.Start("mainbar");
+        Engine.Step();
+        Transform camera = GameObject.Find("Main Camera").transform, cloud = GameObject.Find("earth_cloud").transform;
+        Transform back = GameObject.Find("back").transform, plane = GameObject.Find("back_plane").transform;
+        Vector3 start = camera.position;
+        float cloudY = cloud.eulerAngles.y;
+        Quaternion backTurn = back.rotation, planeTurn = plane.rotation;
+        mask_effect mask = Play.Find<mask_effect>("mask");
+        Material look = mask.GetComponent<Renderer>().material;
+        Assert.Equal(1f, look.color.a);
+        mask.bright();
+        Engine.Run(0.5f);
+        Assert.Equal(cloudY + 1, cloud.eulerAngles.y, 2);
+        Assert.NotEqual(backTurn.y, back.rotation.y);
+        Assert.NotEqual(planeTurn, plane.rotation);
+        Assert.NotEqual(start, camera.position);
+        Assert.True((camera.position - start).magnitude < 0.2f);
+        Assert.Equal(0.25f, look.color.a, 2);
+        Engine.Run(0.5f);
+        Assert.Equal(0f, look.color.a);
+    }
+}

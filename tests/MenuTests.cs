@@ -16,7 +16,6 @@ public class MenuTests
     {
         Play.Start("mainbar");
         al hangar = Play.Find<al>("al");
-        hangar.player_all[1].AddComponent<TrailRenderer>(); // a wing trail on the prefab
         Engine.Step();
         Game.Do("send al born_plane 0");
         Game.Do("send al born_plane 1");
@@ -29,7 +28,8 @@ public class MenuTests
         Assert.False(shown.GetComponent<ai_sys>().enabled);
         Assert.True(shown.GetComponent<plane_sys>().stop);
         Assert.All(shown.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0f, a.volume));
-        Assert.False(shown.GetComponent<TrailRenderer>().enabled);
+        Assert.All(shown.GetComponentsInChildren<TrailRenderer>(), t => Assert.False(t.enabled));
+        Assert.NotEmpty(shown.GetComponentsInChildren<TrailRenderer>());
 
         earth_rot globe = Play.Find<earth_rot>("earth");
         float y = globe.transform.eulerAngles.y;

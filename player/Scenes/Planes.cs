@@ -61,6 +61,8 @@ public static partial class Scenes
         plane.plane_body.AddComponent<AudioSource>();
         Obj("propeller", plane.plane_body.transform, 0, 0, 2).AddComponent<luoxuanjiang>();
         Obj("flame", plane.plane_body.transform, 0, 0, -2).AddComponent<weiyan_con>();
+        Obj("wing_trail0", root.transform, -3, 0, 0).AddComponent<TrailRenderer>();
+        Obj("wing_trail1", root.transform, 3, 0, 0).AddComponent<TrailRenderer>();
 
         GameObject gun = Obj("machinegun", root.transform, 0, 0, 1);
         plane.machinegun_sys = gun.AddComponent<machinegun_sys>();
