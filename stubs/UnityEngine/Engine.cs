@@ -299,7 +299,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogError(object message) => Console.WriteLine(message);
     }
 
     /// <summary>Saved values, kept in a plain text file (one "key<TAB>i|s<TAB>value" line each).</summary>

@@ -40,7 +40,6 @@ namespace UnityEngine
         }
 
         internal void Wait() => task.Wait();
-        public bool isDone => task.IsCompleted;
         public string error { get { Wait(); return failure; } }
         public byte[] bytes { get { Wait(); return body; } }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);

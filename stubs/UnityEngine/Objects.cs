@@ -31,12 +31,6 @@ namespace UnityEngine
 
         internal Object CloneShallow() => (Object)MemberwiseClone();
 
-        public static Object Instantiate(Object original)
-        {
-            GameObject go = original as GameObject ?? ((Component)original).gameObject;
-            return Instantiate(original, go.transform.position, go.transform.rotation);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -83,7 +77,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         GameObject(string name, bool withTransform)
         {

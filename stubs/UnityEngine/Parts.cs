@@ -90,7 +90,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public AudioClip clip;
         public bool isPlaying;
         public void Play() => isPlaying = true;
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }

@@ -97,9 +97,9 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float drag;
-        public float mass = 1f;
         public bool useGravity = true;
-        public void AddForce(Vector3 force) => velocity += force / mass * Engine.step;
+        /// <summary>A force over one physics step, for a body of mass 1.</summary>
+        public void AddForce(Vector3 force) => velocity += force * Engine.step;
     }
 
     public static class Physics
