@@ -11,8 +11,6 @@ public static partial class Scenes
         return mark;
     }
 
-    static GameObject Bar(string name, Transform parent) => Obj(name, parent);
-
     static UILabel Label(string name, Transform parent) => Obj(name, parent).AddComponent<UILabel>();
 
     /// <summary>The battle.</summary>
@@ -66,11 +64,11 @@ public static partial class Scenes
         ui.statebar = Obj("statebar", ui_obj.transform);
         Transform state = ui.statebar.transform;
         ui.mission_uilabel = Label("mission_uilabel", state);
-        ui.machinegun_bar = Bar("machinegun_bar", state); ui.machinegun_no = Inactive(Bar("machinegun_no", state));
-        ui.shootgun_bar = Bar("shootgun_bar", state); ui.shootgun_no = Inactive(Bar("shootgun_no", state));
-        ui.sniper_bar = Bar("sniper_bar", state); ui.sniper_no = Inactive(Bar("sniper_no", state));
-        ui.missile_bar = Bar("missile_bar", state); ui.missile_no = Inactive(Bar("missile_no", state));
-        ui.energy_bar = Bar("energy_bar", state); ui.energy_no = Inactive(Bar("energy_no", state));
+        ui.machinegun_bar = Obj("machinegun_bar", state); ui.machinegun_no = Inactive(Obj("machinegun_no", state));
+        ui.shootgun_bar = Obj("shootgun_bar", state); ui.shootgun_no = Inactive(Obj("shootgun_no", state));
+        ui.sniper_bar = Obj("sniper_bar", state); ui.sniper_no = Inactive(Obj("sniper_no", state));
+        ui.missile_bar = Obj("missile_bar", state); ui.missile_no = Inactive(Obj("missile_no", state));
+        ui.energy_bar = Obj("energy_bar", state); ui.energy_no = Inactive(Obj("energy_no", state));
         ui.finalbar = Inactive(Obj("finalbar", ui_obj.transform));
         Transform final = ui.finalbar.transform;
         ui.mission_com_uilabel = Label("mission_com_uilabel", final);

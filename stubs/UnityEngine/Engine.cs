@@ -158,7 +158,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by reflection, public or private; an IEnumerator result runs as a coroutine.</summary>
-        internal static bool Call(MonoBehaviour m, string name, object arg = null, bool hasArg = false)
+        internal static bool Call(MonoBehaviour m, string name, object arg = null)
         {
             MethodInfo mi = Find(m.GetType(), name);
             if (mi == null) return false;
@@ -186,11 +186,11 @@ namespace UnityEngine
             Console.WriteLine($"{e.GetType().Name}: {e.Message}{where}");
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool hasArg, SendMessageOptions options)
+        internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToList())
-                received |= Call(m, name, value, hasArg);
+                received |= Call(m, name, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Console.WriteLine($"SendMessage {name} has no receiver!");
         }

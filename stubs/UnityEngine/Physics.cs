@@ -172,7 +172,7 @@ namespace UnityEngine
         static void Send(GameObject go, string message, object arg)
         {
             if (go.destroyed) return;
-            foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToList()) Engine.Call(m, message, arg, true);
+            foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToList()) Engine.Call(m, message, arg);
         }
     }
 }
