@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -32,7 +34,14 @@ public static class Game
 
     static int Frames(string seconds) => Math.Max(1, (int)Math.Round(float.Parse(seconds, CultureInfo.InvariantCulture) / Engine.step));
 
-    /// <summary>One line of the input script: wait, hold, touch, drag or send.</summary>
+    static object Arg(string text, Type type)
+    {
+        if (type != typeof(Vector3)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        float[] xyz = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+        return new Vector3(xyz[0], xyz[1], xyz[2]);
+    }
+
+    /// <summary>One line of the input script: wait, hold, touch, drag, send, call or video.</summary>
     public static void Do(string line)
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -44,9 +53,9 @@ public static class Game
                 Engine.Run(F(1));
                 break;
             case "hold" when w.Length == 3:
-                Input.SetKey(w[1], true);
+                foreach (string key in w[1].Split('+')) Input.SetKey(key, true);
                 Engine.Run(F(2));
-                Input.SetKey(w[1], false);
+                foreach (string key in w[1].Split('+')) Input.SetKey(key, false);
                 break;
             case "touch" when w.Length == 4:
                 int n = Math.Max(2, Frames(w[3]));
@@ -63,9 +72,12 @@ public static class Game
                 Vector3 from = new Vector3(F(1), F(2), 0), to = new Vector3(F(3), F(4), 0);
                 for (int i = 0; i < m; i++)
                 {
-                    Input.SetMouse(Vector3.Lerp(from, to, i / (m - 1f)), true);
+                    Vector3 at = Vector3.Lerp(from, to, i / (m - 1f));
+                    Input.SetMouse(at, true);
+                    Input.SetTouches(new Touch { position = at, phase = i == 0 ? TouchPhase.Began : i == m - 1 ? TouchPhase.Ended : TouchPhase.Moved });
                     Engine.Step();
                 }
+                Input.SetTouches();
                 Input.SetMouse(to, false);
                 Engine.Step();
                 break;
@@ -76,6 +88,21 @@ public static class Game
                     : float.TryParse(w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) ? x : (object)w[3];
                 if (arg == null) target.SendMessage(w[2]);
                 else target.SendMessage(w[2], arg);
+                break;
+            case "call" when w.Length >= 3:
+                GameObject holder = GameObject.Find(w[1]);
+                foreach (MonoBehaviour script in holder == null ? new MonoBehaviour[0] : holder.GetComponentsInChildren<MonoBehaviour>())
+                {
+                    MethodInfo method = script.GetType().GetMethods().FirstOrDefault(mi => mi.Name == w[2] && mi.GetParameters().Length == w.Length - 3);
+                    if (script.gameObject != holder || method == null) continue;
+                    object[] args = method.GetParameters().Select((p, i) => Arg(w[i + 3], p.ParameterType)).ToArray();
+                    if (method.Invoke(script, args) is IEnumerator routine) script.StartCoroutine(routine);
+                    return;
+                }
+                Console.WriteLine($"no active object {w[1]} with a public {w[2]} of {w.Length - 3} arguments");
+                break;
+            case "video" when w.Length == 2:
+                AdVedioCallBack.Instance.Request(Enum.Parse<AdVedioCallBack.Video>(w[1]));
                 break;
             default:
                 Console.WriteLine("unknown input line: " + line);

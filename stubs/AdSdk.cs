@@ -1,7 +1,7 @@
 // Stand-in for the ad/payment SDK (Adunion4Unity, AdVedioCallBack, AdPayCallback), not rebuilt:
 // each call prints one line. A video plays at once and the callback set next is its reward. Pay
 // answers unpaid unless a test's own call has set paid; CheckVideo is true once for each pending
-// SDK request, which only a test makes.
+// SDK request, which the host's input script (`video NAME`) or a test makes.
 using System;
 using System.Collections.Generic;
 
@@ -43,7 +43,7 @@ public class AdVedioCallBack
     internal bool rewardDue;
     readonly List<Video> requests = new List<Video>();
 
-    /// <summary>A pending video request from the SDK; nothing in the game makes one.</summary>
+    /// <summary>A pending video request from the SDK, made by the host; nothing in the game makes one.</summary>
     public void Request(Video video) => requests.Add(video);
     public bool CheckVideo(Video video) => requests.Remove(video);
     public void DoDelay(string seconds) => Console.WriteLine("AdVedioCallBack.DoDelay " + seconds);

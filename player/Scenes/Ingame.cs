@@ -49,7 +49,7 @@ public static partial class Scenes
         GameObject al_obj = Obj("al");
         al born = al_obj.AddComponent<al>();
         born.enemy_all = new[] { planes[0], planes[1] };
-        born.boss_all = new[] { planes[0], planes[1], planes[0] };
+        born.boss_all = new[] { planes[0], planes[1], planes[0], planes[1] };
         born.player_all = planes;
         Transform grounp0 = Obj("grounp0").transform;
 
