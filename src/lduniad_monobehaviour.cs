@@ -48,6 +48,9 @@ public class lduniad : MonoBehaviour {
 		Adunion4Unity.Instance.ShowFirstIcon();
 		Adunion4Unity.Instance.CloseBanner();
 		AdVedioCallBack.Instance.DoDelay("10");
+		start_time = Time.time;
+		StartCoroutine(download_ad());
+		StartCoroutine(mark_lunch());
 	}
 	public IEnumerator mark_lunch()
 	{
@@ -184,6 +187,11 @@ public class lduniad : MonoBehaviour {
 	public void show_ad()
 	{
 		Debug.Log("+++ show_ad");
+		if(uicamera)
+			uicamera.enabled = false ;
+		in_show = true ;
+		showed = true ;
+		ad_plane.SetActive(true);
 	}
 	public void open_ad()
 	{

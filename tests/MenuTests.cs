@@ -167,11 +167,11 @@ public class MenuTests
             Assert.Contains("ShowVideoAd 22: played\nAdVedioCallBack.SetCallback\nAdunion4Unity.MIGCallback", o);
             Assert.Contains("ShowVideoAd 23: played\nAdVedioCallBack.SetCallback\nAdunion4Unity.FKCallback", o);
 
-            ad.StartCoroutine(ad.download_ad());
             Engine.Run(7);
             Assert.Equal(2, ad.cur_ad_id);
             Assert.Equal(800, ad.ad_tex.width);
             Assert.Single(Regex.Matches(output.ToString(), @"\+\+\+ show_ad"));
+            Assert.True(ad.in_show && ad.ad_plane.activeSelf && !ad.uicamera.enabled);
             ad.get_next_show_ad_id();
             Assert.Equal(1, ad.cur_ad_id);
             ad.StartCoroutine(ad.download_ad_tex());
@@ -185,9 +185,6 @@ public class MenuTests
             Assert.Contains("use cache tex!", output.ToString());
             Assert.Equal(new[] { "/", "/c.png", "/b.png" }, hits);
 
-            ad.ad_plane.SetActive(true); // as a shown ad
-            ad.in_show = true;
-            ad.uicamera.enabled = false;
             Game.Do("drag 640 360 640 360 0.1");
             Assert.Contains($"+++ open_ad\nOpenURL {url}c", output.ToString());
             Assert.False(ad.ad_plane.activeSelf);
