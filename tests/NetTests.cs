@@ -89,14 +89,9 @@ public class NetTests
             return body;
         });
         Engine.Step();
-        var net = GameObject.Find("grounp0").GetComponentInChildren<plane_info>().gameObject.AddComponent<plane_net_data>();
+        var net = GameObject.Find("grounp0").GetComponentInChildren<plane_net_data>();
         net.update_url = $"http://127.0.0.1:{port}/update";
-        net.max_hp = 300; net.machinegun = 1; net.shootgun = 1; net.sniper = 1;
-        net.plane_speed = 30.5f; net.plane_rot = 50; net.max_upangle = 60; net.plane_enegy_max = 5; net.plane_enegy_speed = 0.4f;
-        net.machinegun_damage = 6; net.machinegun_coolspeed = 1.5f; net.machinegun_overheat_max = 2; net.machinegun_dis = 150.9f;
-        net.shootgun_damage = 5; net.shootgun_dis = 70.9f; net.shootgun_reload_max = 2;
-        net.sniper_damage = 60; net.sniper_dis = 400.5f; net.sniper_reload_max = 5;
-        net.plane_price = 1000; net.plane_type = 1; net.plane_unlock = 1;
+        net.plane_speed = 30.5f; net.machinegun_dis = 150.9f;
         Engine.Run(1.9f);
         Assert.False(form.IsCompleted);
         Engine.Run(0.2f);
@@ -111,7 +106,7 @@ public class NetTests
         Assert.Equal("name=plane0%28Clone%29&max_hp=300&machinegun=1&shootgun=1&sniper=1&plane_speed=30.5&plane_rot=50&max_upangle=60"
             + "&plane_enegy_max=5&plane_enegy_speed=0.4&machinegun_damage=6&machinegun_coolspeed=1.5&machinegun_overheat_max=2"
             + "&machinegun_dis=150&shootgun_damage=5&shootgun_dis=70&shootgun_reload_max=2&sniper_damage=60&sniper_dis=400"
-            + "&sniper_reload_max=5&plane_price=1000&plane_type=1&plane_unlock=1", form);
+            + "&sniper_reload_max=5&plane_price=0&plane_type=0&plane_unlock=1", form);
         Assert.Contains("stored", output);
 
         (form, _) = Upload(1);

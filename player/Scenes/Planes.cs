@@ -38,7 +38,38 @@ public static partial class Scenes
         Missiles(arms);
         GameObject light = Plane(holder, "plane1", "HAWK", 240, 40, 55, 4);
         light.GetComponent<plane_sys>().machinegun_damage = 5;
+        NetData(full, 0, 0, 1);
+        NetData(light, 20000, 1, 0);
         return new[] { full, light };
+    }
+
+    /// <summary>
+    /// plane_net_data holding the plane's own scene values (the guns' ranges as their Start sets
+    /// them), posting them to the stand-in web server.
+    /// </summary>
+    static void NetData(GameObject root, int price, int type, int unlock)
+    {
+        plane_sys p = root.GetComponent<plane_sys>();
+        plane_net_data net = root.AddComponent<plane_net_data>();
+        net.update_url = "http://127.0.0.1:8090/plane_data";
+        net.max_hp = p.plane_info.max_hp;
+        net.machinegun = 1; net.shootgun = p.shootgun_sys ? 1 : 0; net.sniper = p.sniper_sys ? 1 : 0;
+        net.plane_speed = p.plane_speed; net.plane_rot = p.plane_rot; net.max_upangle = p.max_upangle;
+        net.plane_enegy_max = p.plane_enegy_max; net.plane_enegy_speed = p.plane_enegy_speed;
+        net.machinegun_damage = (int)p.machinegun_damage; net.machinegun_dis = 130;
+        net.machinegun_coolspeed = p.machinegun_sys.machinegun_coolspeed;
+        net.machinegun_overheat_max = p.machinegun_sys.machinegun_overheat_max;
+        if (p.shootgun_sys)
+        {
+            net.shootgun_damage = (int)p.shootgun_damage; net.shootgun_dis = 70;
+            net.shootgun_reload_max = p.shootgun_sys.shootgun_reload_max;
+        }
+        if (p.sniper_sys)
+        {
+            net.sniper_damage = (int)p.sniper_damage; net.sniper_dis = p.sniper_sys.sniper_dis;
+            net.sniper_reload_max = p.sniper_sys.sniper_reload_max;
+        }
+        net.plane_price = price; net.plane_type = type; net.plane_unlock = unlock;
     }
 
     static GameObject Plane(Transform holder, string name, string pilot, int hp, float speed, float rot, float energy)
