@@ -45,6 +45,8 @@ public static partial class Scenes
         GameObject adcam = Obj("ad_camera", null, 0, 100, 0);
         adcam.AddComponent<Camera>();
         lduniad ad = adcam.AddComponent<lduniad>();
+        ad.lduniad_url = "http://127.0.0.1:8090/lduniad";
+        ad.game_platform = "android";
         ad.uicamera = Obj("ui_camera").AddComponent<UICamera>();
         ad.ad_plane = Inactive(Obj("ad_plane", adcam.transform, 0, 0, 5));
         ad.ad_plane.AddComponent<BoxCollider>().size = new Vector3(8, 4.5f, 0.1f);
