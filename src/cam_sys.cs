@@ -387,7 +387,7 @@ public class cam_sys : MonoBehaviour {
 						sniper_mode = false;
 					}
 				}
-				if(Input.GetKeyDown(KeyCode.JoystickButton3) || Input.GetKeyDown("i"))
+				if(Input.GetKeyDown(KeyCode.JoystickButton2) || Input.GetKeyDown("i"))
 				{
 					if(!sniper_mode) plane_sys.missile_fire(true);
 					else

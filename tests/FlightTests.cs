@@ -149,6 +149,11 @@ public class FlightTests
         Press("l");
         Engine.Step();
         Assert.Equal(300 - 30 * 5, target.plane_hp);
+        Engine.Run(2);
+        Press("joystick button 3");
+        Engine.Step();
+        Assert.Equal(300 - 45 * 5, target.plane_hp);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("missile"));
         Assert.DoesNotContain("Exception", output.ToString());
     }
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { O = 111, JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton3 = 333, JoystickButton7 = 337 }
+    public enum KeyCode { O = 111, JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton7 = 337 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
