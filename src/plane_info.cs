@@ -22,6 +22,7 @@ public float dead_time ;
 public bool client_dead = false ;
 public explosion_manager explosion_manager;
 public plane_manager plane_manager;
+float ground_damage ;
 
 	// Use this for initialization
 	 public virtual void Start ()
@@ -287,11 +288,13 @@ public virtual void go_dead()
 					
 					// Ground contact deals damage per frame. The player loses 4 times max_hp per
 					// second, which is a quick death. AI planes lose 0.1 times max_hp per second
-					// and are pushed to climb.
+					// and are pushed to climb. Fractions of a point carry over to the next step.
 					if(ai_sys.enabled == false )
-						added_damage = (int)( max_hp * Time.deltaTime * 4);
+						ground_damage += max_hp * Time.deltaTime * 4;
 					else 
-						added_damage = (int)( max_hp * Time.deltaTime * 0.1f);
+						ground_damage += max_hp * Time.deltaTime * 0.1f;
+					added_damage = (int)ground_damage;
+					ground_damage -= added_damage;
 					
 					gotdamage(added_damage , "ground" , 3);
 					if(ai_sys.enabled == true){

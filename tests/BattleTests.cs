@@ -211,6 +211,14 @@ public class BattleTests
         Assert.True(enemy.ai_sys.move_dir.y > 0);
         Assert.Equal((int)(300 * Engine.step * 4), 300 - player.plane_hp);
         Assert.Equal(("ground", 3), (player.enemy_name, player.enemy_weapon));
+        player.transform.position = new Vector3(-100, 150, 0);
+        enemy.plane_sys.stop = true;
+        for (int i = 1; i < 30; i++)
+        {
+            enemy.transform.position = new Vector3(100, 1, 0);
+            Engine.Step();
+        }
+        Assert.InRange(enemy.max_hp - enemy.plane_hp, (int)(enemy.max_hp * 0.1f) - 1, (int)(enemy.max_hp * 0.1f));
     }
 
     [Fact]
