@@ -33,6 +33,7 @@ public class plane_manager : MonoBehaviour
 	{
 		plane_sys = (plane_sys)gameObject.GetComponent("plane_sys");
 		plane_info = (plane_info)gameObject.GetComponent("plane_info");
+		ai_sys = (ai_sys)gameObject.GetComponent("ai_sys");
 		grounp_name = grounp_name_in;
 		transform.parent = GameObject.Find(grounp_name).transform;
 		plane_data = plane_data_in;
@@ -58,7 +59,7 @@ public class plane_manager : MonoBehaviour
 		plane_info.player_name = array[0];
 		plane_sys.machinegun_sys.playername = array[0];
 		plane_info.max_hp = (int)float.Parse(array3[0]);
-		if (!ai_sys.enabled)
+		if (!ai_sys || !ai_sys.enabled)
 		{
 			plane_info.max_hp = (int)float.Parse(array3[0]);
 		}

@@ -42,6 +42,11 @@ public class NetTests
 
         enemy.StartCoroutine(enemy.setup_player("al", Data));
         Assert.Equal(150, enemy.plane_info.max_hp);
+
+        var fresh = ((GameObject)Object.Instantiate(Play.Find<al>("al").enemy_all[0], Vector3.zero, Quaternion.identity)).GetComponent<plane_manager>();
+        fresh.GetComponent<ai_sys>().enabled = false;
+        fresh.StartCoroutine(fresh.setup_player("grounp0", Data));
+        Assert.Equal((500, 500, 45f), (fresh.plane_info.max_hp, fresh.plane_info.plane_hp, fresh.plane_sys.plane_speed));
     }
 
     [Fact]
