@@ -186,7 +186,7 @@ public virtual void gun_fire ()
 
 /// <summary>
 /// Simulates bullet travel time at 300 units per second, so a hit at 150 units lands 0.5 s later.
-/// The target must carry plane_info by the time the delay ends.
+/// A target that is gone or has no plane_info by the time the delay ends takes no damage.
 /// </summary>
 public virtual IEnumerator attack_enemy (float dis ,GameObject enemy)
 {
@@ -198,9 +198,9 @@ public virtual IEnumerator attack_enemy (float dis ,GameObject enemy)
 	  
 	     plane_info plane_info = null;
 	
-		 plane_info = (plane_info)enemy.GetComponent("plane_info");
+		 if(enemy) plane_info = (plane_info)enemy.GetComponent("plane_info");
 		
-		plane_info.gotdamage(machinegun_damage ,playername, 0 );
+		if(plane_info) plane_info.gotdamage(machinegun_damage ,playername, 0 );
 	
 	}
 	

@@ -69,9 +69,9 @@ public class shootgun_sys : MonoBehaviour
         destroy_time = dis / 200;
         yield return new WaitForSeconds(destroy_time);
         plane_info plane_info = null;
-        plane_info = (plane_info) enemy.GetComponent("plane_info");
+        if (enemy) plane_info = (plane_info) enemy.GetComponent("plane_info");
         // Weapon id 1 tags shotgun damage.
-        plane_info.gotdamage(shootgun_damage, playername, 1);
+        if (plane_info) plane_info.gotdamage(shootgun_damage, playername, 1);
     }
 
 }

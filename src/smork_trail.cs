@@ -14,7 +14,7 @@ public class smork_trail : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		GetComponent<Rigidbody>().drag = Random.Range(0, 1);
+		GetComponent<Rigidbody>().drag = Random.Range(0f, 1f);
 		trailRenderer.endWidth = 1f + Random.value * 6f;
 		trailRenderer.startWidth = 0.1f + Random.value * 0.5f;
 		trailRenderer.time = 0.3f + Random.value * 4f;

@@ -88,9 +88,9 @@ public class sniper_sys : MonoBehaviour
         destroy_time = dis / 500;
         yield return new WaitForSeconds(destroy_time);
         plane_info plane_info = null;
-        plane_info = (plane_info) enemy.GetComponent("plane_info");
+        if (enemy) plane_info = (plane_info) enemy.GetComponent("plane_info");
         // Weapon id 2 tags sniper damage.
-        plane_info.gotdamage(sniper_damage, playername, 2);
+        if (plane_info) plane_info.gotdamage(sniper_damage, playername, 2);
     }
 
 }
