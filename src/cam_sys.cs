@@ -319,8 +319,8 @@ public class cam_sys : MonoBehaviour {
 						}
 						
 						// Any right-side touch not over a button keeps boosting each frame it is
-						// held.
-						if(sniper_mode && viewback) {}
+						// held, except in sniper mode or back view.
+						if(sniper_mode || viewback) {}
 						else if(!(fire_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position) ||
 						sniper_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position) ||
 						shootgun_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position) ||
@@ -424,7 +424,7 @@ public class cam_sys : MonoBehaviour {
 							if(plane_sys.shootgun_sys) shootgun_button.SetActive(true);
 							
 							fire_button.SetActive(true);
-							viewback_button.SetActive(true);
+							if(plane_sys.missile_con) viewback_button.SetActive(true);
 						}
 					}
 					else plane_sys.do_yanjingshe(0);

@@ -166,6 +166,10 @@ public class FlightTests
         cam_sys cam = Camera.main.GetComponent<cam_sys>();
         Press("k");
         Assert.True(cam.sniper_mode);
+        Input.SetTouches(new Touch { position = new Vector2(800, 600), phase = TouchPhase.Stationary });
+        Engine.Step();
+        Input.SetTouches();
+        Assert.False(p.addspeed);
         Input.SetKey("left", true);
         Engine.Step();
         Input.SetKey("left", false);
