@@ -15,28 +15,24 @@ public class dir_mark : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         this.dir_mark_all = new UnityEngine.GameObject[20];
-        int i;
-        i = default(int);
-        for(; i < 20; i++) 
+        for(int i = 0; i < 20; i++) 
         {
-            this.dir_mark_all[i] = (UnityEngine.GameObject)(UnityEngine.Object.Instantiate((UnityEngine.Object)(this.fk), this.fk.transform.position, this.fk.transform.rotation));
+            this.dir_mark_all[i] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.fk, this.fk.transform.position, this.fk.transform.rotation);
             this.dir_mark_all[i].transform.parent = this.fk.transform.parent;
             this.dir_mark_all[i].transform.localScale = this.fk.transform.localScale;
         }
     }
     public virtual void Update()
     {
-        int i;
-        i = default(int);
-        for(; i < UnityScript.Lang.Extensions.get_length((System.Array)(this.dir_mark_all)); i++) 
+        for(int i = 0; i < this.dir_mark_all.Length; i++) 
         {
-            if(i < UnityScript.Lang.Extensions.get_length((System.Array)(this.mark_sys.enemy)))
+            if(i < this.mark_sys.enemy.Length)
             {
-                if((bool)(UnityEngine.Object)this.mark_sys.enemy[i])
+                if(this.mark_sys.enemy[i])
                 {
-                    this.dir_mark_all[i].transform.forward = ((this.mark_sys.enemy[i].transform.position-(this.mark_sys.transform.position+this.mark_sys.transform.forward*3))).normalized;
+                    this.dir_mark_all[i].transform.forward = (this.mark_sys.enemy[i].transform.position-(this.mark_sys.transform.position+this.mark_sys.transform.forward*3)).normalized;
                     this.dot_value = UnityEngine.Vector3.Dot(this.dir_mark_all[i].transform.forward, this.transform.forward);
-                    if(this.dot_value > 0.98f || !(this.dot_value >= -0.98f))this.dir_mark_all[i].transform.localPosition = new UnityEngine.Vector3(0, 700, 0);
+                    if(this.dot_value > 0.98f || this.dot_value < -0.98f)this.dir_mark_all[i].transform.localPosition = new UnityEngine.Vector3(0, 700, 0);
                     else
                     {
                         this.dir_mark_all[i].transform.localPosition = UnityEngine.Vector3.zero;

@@ -32,11 +32,11 @@ public class earth_rot : UnityEngine.MonoBehaviour
         {
             this.move_org = UnityEngine.Vector2.Lerp(this.move_org, new UnityEngine.Vector2(UnityEngine.Input.mousePosition.x, UnityEngine.Input.mousePosition.y), UnityEngine.Time.deltaTime*0.5f);
             this.move_dir = new UnityEngine.Vector2(UnityEngine.Input.mousePosition.x, UnityEngine.Input.mousePosition.y)-this.move_org;
-            if(!(this.move_dir.x <= this.touch_range))this.move_dir.x = this.touch_range;
-            else if(!(this.move_dir.x >= -this.touch_range))this.move_dir.x = -this.touch_range;
+            if(this.move_dir.x > this.touch_range)this.move_dir.x = this.touch_range;
+            else if(this.move_dir.x < -this.touch_range)this.move_dir.x = -this.touch_range;
              
-            if(!(this.move_dir.y <= this.touch_range))this.move_dir.y = this.touch_range;
-            else if(!(this.move_dir.y >= -this.touch_range))this.move_dir.y = -this.touch_range;
+            if(this.move_dir.y > this.touch_range)this.move_dir.y = this.touch_range;
+            else if(this.move_dir.y < -this.touch_range)this.move_dir.y = -this.touch_range;
              
             this.speed_damp = UnityEngine.Mathf.Lerp(this.speed_damp, 2, UnityEngine.Time.deltaTime*3);
         }
@@ -55,10 +55,8 @@ public class earth_rot : UnityEngine.MonoBehaviour
     public virtual void LateUpdate()
     {
         this.rot_speed = UnityEngine.Mathf.Lerp(this.rot_speed, this.move_dir.x/this.touch_range*50, UnityEngine.Time.deltaTime*this.speed_damp);
-        float angle;
-        angle = this.transform.eulerAngles.y-this.rot_speed* UnityEngine.Time.deltaTime*2;
-        UnityEngine.Vector3 euler;
-        euler = this.transform.eulerAngles;
+        float angle = this.transform.eulerAngles.y-this.rot_speed* UnityEngine.Time.deltaTime*2;
+        UnityEngine.Vector3 euler = this.transform.eulerAngles;
         euler.y = angle;
         this.transform.eulerAngles = euler;
     }

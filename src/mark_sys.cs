@@ -48,32 +48,24 @@ public class mark_sys : MonoBehaviour
 		enemy_name_all = new string[15];
 		enemy_name_textmesh = new TextMesh[15];
 		player_name_textmesh = new TextMesh[15];
-		int num = 0;
-		GameObject[] array = target_point_all;
-		int length = array.Length;
-		while (num < length)
+		for (int i = 0; i < target_point_all.Length; i++)
 		{
-			array[num] = (GameObject)Object.Instantiate(target_point, transform.position, target_point.transform.rotation);
-			array[num].transform.parent = transform;
-			num++;
+			target_point_all[i] = (GameObject)Object.Instantiate(target_point, transform.position, target_point.transform.rotation);
+			target_point_all[i].transform.parent = transform;
 		}
-		int num2 = 0;
-		GameObject[] array2 = player_target_point_all;
-		int length2 = array2.Length;
-		while (num2 < length2)
+		for (int j = 0; j < player_target_point_all.Length; j++)
 		{
-			array2[num2] = (GameObject)Object.Instantiate(player_target_point, transform.position, player_target_point.transform.rotation);
-			array2[num2].transform.parent = transform;
-			num2++;
+			player_target_point_all[j] = (GameObject)Object.Instantiate(player_target_point, transform.position, player_target_point.transform.rotation);
+			player_target_point_all[j].transform.parent = transform;
 		}
 	}
 	
 	public virtual void find_enemy()
 	{
-		if ((bool)cam_sys.player)
+		if (cam_sys.player)
 		{
 			enemy = GameObject.FindGameObjectsWithTag("Player");
-			for (int i = 0; i < ((enemy == null) ? int.MinValue : enemy.Length); i++)
+			for (int i = 0; i < enemy.Length; i++)
 			{
 				plane_info = (plane_info)enemy[i].GetComponent("plane_info");
 				enemy_name_all[i] = plane_info.player_name;
@@ -97,10 +89,9 @@ public class mark_sys : MonoBehaviour
 		int num = 0;
 		foreach (Transform item in cam_sys.player.transform.root)
 		{
-			Transform transform = item;
-			if (transform.tag == "Player")
+			if (item.tag == "Player")
 			{
-				player[num] = transform.gameObject;
+				player[num] = item.gameObject;
 				plane_info = (plane_info)player[num].GetComponent("plane_info");
 				player_name_all[num] = plane_info.player_name;
 				player_name_textmesh[num] = (TextMesh)player_target_point_all[num].GetComponentInChildren(typeof(TextMesh));
@@ -113,16 +104,15 @@ public class mark_sys : MonoBehaviour
 	public virtual void Update()
 	{
 		boss_mark.transform.localPosition = Vector3.zero;
-		int length = view_position.Length;
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < view_position.Length; i++)
 		{
-			if (i < ((enemy == null) ? int.MinValue : enemy.Length) && (bool)enemy[i] && (bool)cam_sys.player)
+			if (enemy != null && i < enemy.Length && enemy[i] && cam_sys.player)
 			{
 				view_position[i] = GetComponent<Camera>().WorldToViewportPoint(enemy[i].transform.position);
-				if (!(view_position[i].z <= 2f))
+				if (view_position[i].z > 2f)
 				{
 					target_point_all[i].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_position[i].x, view_position[i].y, 2f));
-					if (!(enemy[i].transform.localScale.x <= 1.1f))
+					if (enemy[i].transform.localScale.x > 1.1f)
 					{
 						boss_mark.transform.position = target_point_all[i].transform.position;
 					}
@@ -131,21 +121,19 @@ public class mark_sys : MonoBehaviour
 				{
 					target_point_all[i].transform.localPosition = Vector3.zero;
 				}
-				continue;
 			}
-			if (view_position[i] != Vector3.zero)
+			else if (view_position[i] != Vector3.zero)
 			{
 				view_position[i] = Vector3.zero;
 				target_point_all[i].transform.localPosition = Vector3.zero;
 			}
 		}
-		int length2 = player_view_position.Length;
-		for (int j = 0; j < length2; j++)
+		for (int j = 0; j < player_view_position.Length; j++)
 		{
-			if (j < ((player == null) ? int.MinValue : player.Length) && (bool)player[j] && (bool)cam_sys.player && player[j] != cam_sys.player)
+			if (player != null && j < player.Length && player[j] && cam_sys.player && player[j] != cam_sys.player)
 			{
 				player_view_position[j] = GetComponent<Camera>().WorldToViewportPoint(player[j].transform.position);
-				if (!(player_view_position[j].z <= 2f))
+				if (player_view_position[j].z > 2f)
 				{
 					player_target_point_all[j].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(player_view_position[j].x, player_view_position[j].y, 2f));
 				}
@@ -153,9 +141,8 @@ public class mark_sys : MonoBehaviour
 				{
 					player_target_point_all[j].transform.localPosition = Vector3.zero;
 				}
-				continue;
 			}
-			if (player_view_position[j] != Vector3.zero)
+			else if (player_view_position[j] != Vector3.zero)
 			{
 				player_view_position[j] = Vector3.zero;
 				player_target_point_all[j].transform.localPosition = Vector3.zero;
