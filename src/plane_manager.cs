@@ -37,57 +37,57 @@ public class plane_manager : MonoBehaviour
 		grounp_name = grounp_name_in;
 		transform.parent = GameObject.Find(grounp_name).transform;
 		plane_data = plane_data_in;
-		string[] array = plane_data_in.Split('/');
-		if (array.Length <= 8)
+		string[] player_data = plane_data_in.Split('/');
+		if (player_data.Length <= 8)
 		{
 			yield break;
 		}
-		print(array[0]);
-		int num = int.Parse(array[5]);
-		print(num);
-		string[] array2 = array[8].Split('?');
-		if (num < 0 || num >= array2.Length)
+		print(player_data[0]);
+		int plane_id = int.Parse(player_data[5]);
+		print(plane_id);
+		string[] all_plane_stats = player_data[8].Split('?');
+		if (plane_id < 0 || plane_id >= all_plane_stats.Length)
 		{
 			yield break;
 		}
-		string[] array3 = array2[num].Split(',');
-		if (array3.Length <= 9)
+		string[] plane_stats = all_plane_stats[plane_id].Split(',');
+		if (plane_stats.Length <= 9)
 		{
 			yield break;
 		}
-		print(array2[num]);
-		plane_info.player_name = array[0];
-		plane_sys.machinegun_sys.playername = array[0];
-		plane_info.max_hp = (int)float.Parse(array3[0]);
+		print(all_plane_stats[plane_id]);
+		plane_info.player_name = player_data[0];
+		plane_sys.machinegun_sys.playername = player_data[0];
+		plane_info.max_hp = (int)float.Parse(plane_stats[0]);
 		if (!ai_sys || !ai_sys.enabled)
 		{
-			plane_info.max_hp = (int)float.Parse(array3[0]);
+			plane_info.max_hp = (int)float.Parse(plane_stats[0]);
 		}
 		else
 		{
-			plane_info.max_hp = (int)(float.Parse(array3[0]) * 0.3f);
+			plane_info.max_hp = (int)(float.Parse(plane_stats[0]) * 0.3f);
 		}
 		plane_info.plane_hp = plane_info.max_hp;
-		plane_sys.plane_speed = float.Parse(array3[4]);
-		plane_sys.plane_rot = float.Parse(array3[5]);
-		plane_sys.plane_enegy_max = float.Parse(array3[6]);
-		plane_sys.plane_enegy_speed = float.Parse(array3[7]);
-		plane_sys.machinegun_sys.machinegun_damage = (int)float.Parse(array3[8]);
-		plane_sys.machinegun_sys.machinegun_coolspeed = float.Parse(array3[9]);
-		if ((bool)plane_sys.shootgun_sys)
+		plane_sys.plane_speed = float.Parse(plane_stats[4]);
+		plane_sys.plane_rot = float.Parse(plane_stats[5]);
+		plane_sys.plane_enegy_max = float.Parse(plane_stats[6]);
+		plane_sys.plane_enegy_speed = float.Parse(plane_stats[7]);
+		plane_sys.machinegun_sys.machinegun_damage = (int)float.Parse(plane_stats[8]);
+		plane_sys.machinegun_sys.machinegun_coolspeed = float.Parse(plane_stats[9]);
+		if (plane_sys.shootgun_sys)
 		{
-			plane_sys.shootgun_sys.playername = array[0];
-			plane_sys.shootgun_sys.shootgun_damage = (int)float.Parse(array3[10]);
-			plane_sys.shootgun_sys.shootgun_reload_max = float.Parse(array3[11]);
+			plane_sys.shootgun_sys.playername = player_data[0];
+			plane_sys.shootgun_sys.shootgun_damage = (int)float.Parse(plane_stats[10]);
+			plane_sys.shootgun_sys.shootgun_reload_max = float.Parse(plane_stats[11]);
 		}
-		if ((bool)plane_sys.sniper_sys)
+		if (plane_sys.sniper_sys)
 		{
-			plane_sys.sniper_sys.playername = array[0];
-			plane_sys.sniper_sys.sniper_damage = (int)float.Parse(array3[12]);
-			plane_sys.sniper_sys.sniper_reload_max = float.Parse(array3[13]);
+			plane_sys.sniper_sys.playername = player_data[0];
+			plane_sys.sniper_sys.sniper_damage = (int)float.Parse(plane_stats[12]);
+			plane_sys.sniper_sys.sniper_reload_max = float.Parse(plane_stats[13]);
 		}
 		yield return new WaitForSeconds(0.5f);
-		if ((bool)ai_sys && ai_sys.enabled)
+		if (ai_sys && ai_sys.enabled)
 		{
 			ai_sys.action = 0;
 		}
@@ -102,32 +102,32 @@ public class plane_manager : MonoBehaviour
 		grounp_name = grounp_name_in;
 		transform.parent = GameObject.Find(grounp_name).transform;
 		plane_data = plane_data_in;
-		string[] array = plane_data.Split(',');
+		string[] plane_stats = plane_data.Split(',');
 		plane_info.player_name = "COM";
 		plane_sys.machinegun_sys.playername = "COM";
-		plane_info.max_hp = (int)float.Parse(array[0]);
-		plane_info.max_hp = (int)(float.Parse(array[0]) * 0.35f);
+		plane_info.max_hp = (int)float.Parse(plane_stats[0]);
+		plane_info.max_hp = (int)(float.Parse(plane_stats[0]) * 0.35f);
 		plane_info.plane_hp = plane_info.max_hp;
-		plane_sys.plane_speed = float.Parse(array[4]);
-		plane_sys.plane_rot = float.Parse(array[5]);
-		plane_sys.plane_enegy_max = float.Parse(array[6]);
-		plane_sys.plane_enegy_speed = float.Parse(array[7]);
-		plane_sys.machinegun_sys.machinegun_damage = (int)float.Parse(array[8]);
-		plane_sys.machinegun_sys.machinegun_coolspeed = float.Parse(array[9]);
-		if ((bool)plane_sys.shootgun_sys)
+		plane_sys.plane_speed = float.Parse(plane_stats[4]);
+		plane_sys.plane_rot = float.Parse(plane_stats[5]);
+		plane_sys.plane_enegy_max = float.Parse(plane_stats[6]);
+		plane_sys.plane_enegy_speed = float.Parse(plane_stats[7]);
+		plane_sys.machinegun_sys.machinegun_damage = (int)float.Parse(plane_stats[8]);
+		plane_sys.machinegun_sys.machinegun_coolspeed = float.Parse(plane_stats[9]);
+		if (plane_sys.shootgun_sys)
 		{
 			plane_sys.shootgun_sys.playername = "COM";
-			plane_sys.shootgun_sys.shootgun_damage = (int)float.Parse(array[10]);
-			plane_sys.shootgun_sys.shootgun_reload_max = float.Parse(array[11]);
+			plane_sys.shootgun_sys.shootgun_damage = (int)float.Parse(plane_stats[10]);
+			plane_sys.shootgun_sys.shootgun_reload_max = float.Parse(plane_stats[11]);
 		}
-		if ((bool)plane_sys.sniper_sys)
+		if (plane_sys.sniper_sys)
 		{
 			plane_sys.sniper_sys.playername = "COM";
-			plane_sys.sniper_sys.sniper_damage = (int)float.Parse(array[12]);
-			plane_sys.sniper_sys.sniper_reload_max = float.Parse(array[13]);
+			plane_sys.sniper_sys.sniper_damage = (int)float.Parse(plane_stats[12]);
+			plane_sys.sniper_sys.sniper_reload_max = float.Parse(plane_stats[13]);
 		}
 		yield return new WaitForSeconds(0.5f);
-		if ((bool)ai_sys && ai_sys.enabled)
+		if (ai_sys && ai_sys.enabled)
 		{
 			ai_sys.action = 0;
 		}
@@ -144,16 +144,16 @@ public class plane_manager : MonoBehaviour
 		plane_info.plane_hp = plane_info.max_hp;
 		StartCoroutine(plane_info.cam_sys.findplayer(1f));
 		plane_sys.machinegun_sys.machinegun_overheat_count = 0;
-		if ((bool)plane_sys.sniper_sys)
+		if (plane_sys.sniper_sys)
 		{
 			plane_sys.sniper_sys.sniper_reload = 0f;
 		}
-		if ((bool)plane_sys.shootgun_sys)
+		if (plane_sys.shootgun_sys)
 		{
 			plane_sys.shootgun_sys.shootgun_reload = 0f;
 		}
 		plane_sys.plane_enegy = 0f;
-		if ((bool)ai_sys && ai_sys.enabled)
+		if (ai_sys && ai_sys.enabled)
 		{
 			ai_sys.action = 0;
 		}
