@@ -20,8 +20,7 @@ public class back_manager : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		Debug.Log("+++ Back_Manager");
-		int id = default(int);
-		id = Random.Range(0, back_all.Length);
+		int id = Random.Range(0, back_all.Length);
 		yield return Object.Instantiate(back_all[id], Vector3.zero, back_all[id].transform.rotation);
 		id = Random.Range(0, sky_all.Length);
 		yield return Object.Instantiate(sky_all[id], Vector3.zero, sky_all[id].transform.rotation);

@@ -152,8 +152,7 @@ public class cam_sys : MonoBehaviour {
 			
 			// The camera offset scales with the pilot's sphere radius. Radius 2 gives cam_dis
 			// 2*2*1.5+0.8 = 6.8 and cam_height 2*0.8+0.2 = 1.8.
-			SphereCollider col = null;
-			col = player.GetComponent<Collider>() as SphereCollider;
+			SphereCollider col = player.GetComponent<Collider>() as SphereCollider;
 			cam_dis = col.radius*col.radius*1.5f+0.8f;
 			cam_height = col.radius*0.8f+0.2f;
 			ai_sys = (ai_sys)player.GetComponent("ai_sys");

@@ -59,45 +59,39 @@ public class explosion_manager : MonoBehaviour {
 	
 	public void do_explosion_big(Vector3 pos)
 	{
-		GameObject element = null;
 		// Every effect is a new clone using this manager's rotation. Nothing here pools or
 		// destroys clones.
-		element = (GameObject)Instantiate(explosion_big, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(explosion_big, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
 	public void do_explosion_mid(Vector3 pos)
 	{
-		GameObject element = null;
-		element = (GameObject)Instantiate(explosion_mid, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(explosion_mid, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
 	public void do_explosion_small(Vector3 pos)
 	{
-		GameObject element = null;
-		element = (GameObject)Instantiate(explosion_small, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(explosion_small, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
 	public void do_explosion_missile(Vector3 pos)
 	{
-		GameObject element = null;
-		element = (GameObject)Instantiate(explosion_missile, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(explosion_missile, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
 	public void do_smoke_big(Vector3 pos)
 	{
-		GameObject element = null;
-		element = (GameObject)Instantiate(smoke_big, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(smoke_big, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
 	public void do_spark(Vector3 pos)
 	{
-		GameObject element = null;
-		element = (GameObject)Instantiate(spark, pos, transform.rotation);
+		GameObject element = (GameObject)Instantiate(spark, pos, transform.rotation);
 		element.SetActive(true);
 	}
 	
@@ -108,8 +102,7 @@ public class explosion_manager : MonoBehaviour {
 	{
 		for(int i=0; i<num; i++)
 		{
-			GameObject element = null;
-			element = (GameObject)Instantiate(smoke_trail, pos, transform.rotation);
+			GameObject element = (GameObject)Instantiate(smoke_trail, pos, transform.rotation);
 			element.SetActive(true);
 		}
 	}

@@ -192,7 +192,6 @@ public class ingame_ui : MonoBehaviour
 
 	public virtual void Update()
 	{
-		UILabel uILabel = mission_uilabel;
 		// When a revive video is pending, it is shown and VideoCallback_End is set to run when it
 		// finishes.
 		if (AdVedioCallBack.Instance.CheckVideo(AdVedioCallBack.Video.REVIVE))
@@ -200,7 +199,7 @@ public class ingame_ui : MonoBehaviour
             Adunion4Unity.Instance.ShowVideoAd("21");
             AdVedioCallBack.Instance.SetCallback(new System.Action(this.VideoCallback_End));
 		}
-		uILabel.text = enemy_killed.ToString() + " / " + total_enemy.ToString();
+		mission_uilabel.text = enemy_killed.ToString() + " / " + total_enemy.ToString();
 		if (cam_sys.plane_sys)
 		{
 			if (!help)

@@ -190,9 +190,7 @@ public virtual void gun_fire ()
 /// </summary>
 public virtual IEnumerator attack_enemy (float dis ,GameObject enemy)
 {
-		float destroy_time = 0.00f;
-			 
-		destroy_time = dis/300;  //子弹是瞬间的，其实不存在碰撞体，所以比较平均一点
+		float destroy_time = dis/300;  //子弹是瞬间的，其实不存在碰撞体，所以比较平均一点
 			 //yield返回值 WaitForSeconds设定延迟时间后再调用之前的函数
 		yield return new WaitForSeconds(destroy_time ); 
 	  

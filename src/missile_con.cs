@@ -37,8 +37,7 @@ public class missile_con : MonoBehaviour
 		{
 			missile_reload = missile_reload_max;
 			is_player = isplayer;
-			GameObject[] enemy_all = null;
-				enemy_all = GameObject.FindGameObjectsWithTag("Player");
+			GameObject[] enemy_all = GameObject.FindGameObjectsWithTag("Player");
 				GameObject new_missile = null;
 			missile missile = null ;
 		
@@ -83,8 +82,7 @@ public class missile_con : MonoBehaviour
 		GameObject enemy_del = null;
 				if( enemy_all.Length != 1 && is_player )
 				{
-						int random_eve = 0;
-						random_eve = Random.Range(0 , enemy_all.Length);
+						int random_eve = Random.Range(0 , enemy_all.Length);
 						if( enemy_all[random_eve].transform.root == transform.root )
 						{
 								random_eve +=1;

@@ -31,13 +31,11 @@ float ground_damage ;
 		plane_hp = max_hp;
 		dead = false;
 		client_dead = dead;
-		GameObject obj = null;
-		obj = GameObject.FindWithTag("explo");
+		GameObject obj = GameObject.FindWithTag("explo");
 		if( obj)
 		explosion_manager = (explosion_manager)obj.GetComponent("explosion_manager");
 		cam_sys = (cam_sys)Camera.main.GetComponent("cam_sys");
-		ParticleAnimator part_anim = null;
-		part_anim = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
+		ParticleAnimator part_anim = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
 		part_anim.autodestruct = false;
 	
 	}
@@ -265,8 +263,7 @@ public virtual void go_dead()
 		dead = true;
         ai_sys.action = 0 ;
 			        
-			ParticleAnimator part_anim = null;
-			part_anim = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
+			ParticleAnimator part_anim = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
 			part_anim.autodestruct = true;
 			smork_dead.GetComponent<ParticleEmitter>().emit =false;
 			smork_dead.transform.parent = null;
@@ -311,8 +308,7 @@ public virtual void go_dead()
 		{
 			if( other.tag == "missile" ) //如果是导弹
 			{
-				missile missile = null ;
-				missile =(missile)other.gameObject.GetComponent("missile");
+				missile missile = (missile)other.gameObject.GetComponent("missile");
 				if (missile){
 					// Player missiles only hurt AI planes and AI missiles only hurt the player, so
 					// there is no friendly fire. A missile is consumed only when it deals damage.

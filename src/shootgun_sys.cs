@@ -41,10 +41,9 @@ public class shootgun_sys : MonoBehaviour
         if (shootgun_reload <= 0) {
             // Fires 15 pellets in a random cone up to 0.2 off forward on each axis; each pellet
             // that hits damages separately.
-            for (int i = 0; i < 15; i = i + 1) {
-                Vector3 shootgun_dir = default(Vector3);
-                shootgun_dir = this.transform.forward + this.transform.up * UnityEngine.Random.Range(-0.2f, 0.2f) + this.transform.right * UnityEngine.Random.Range(-0.2f, 0.2f);
-                RaycastHit hit = default(RaycastHit);
+            for (int i = 0; i < 15; i++) {
+                Vector3 shootgun_dir = this.transform.forward + this.transform.up * UnityEngine.Random.Range(-0.2f, 0.2f) + this.transform.right * UnityEngine.Random.Range(-0.2f, 0.2f);
+                RaycastHit hit;
                 Physics.Raycast(this.transform.position, shootgun_dir, out hit, shootgun_dis);
                 if (hit.collider) {
                     if (hit.collider.tag == "Player") {
@@ -63,10 +62,9 @@ public class shootgun_sys : MonoBehaviour
     }
 
     public virtual IEnumerator attack_enemy(float dis, GameObject enemy) {
-        float destroy_time = default(float);
         // Damage lands after a simulated travel time at 200 units per second, so a hit at 70 waits
         // 0.35 s.
-        destroy_time = dis / 200;
+        float destroy_time = dis / 200;
         yield return new WaitForSeconds(destroy_time);
         plane_info plane_info = null;
         if (enemy) plane_info = (plane_info) enemy.GetComponent("plane_info");

@@ -64,7 +64,7 @@ public class sniper_sys : MonoBehaviour
             // The visible bullet is only cosmetic; damage comes from the instant raycast below.
             GameObject sniper = (GameObject)UnityEngine.Object.Instantiate(sniper_zidan, this.transform.position, this.transform.rotation);
             sniper.SetActive(true);
-            RaycastHit hit = default(RaycastHit);
+            RaycastHit hit;
             Physics.Raycast(this.transform.position, this.transform.forward, out hit, sniper_dis);
             if (hit.collider) {
                 if (hit.collider.tag == "Player") {
@@ -82,10 +82,9 @@ public class sniper_sys : MonoBehaviour
 
     public virtual IEnumerator attack_enemy(float dis, GameObject enemy) {
         Debug.Log("+++ sniper_sys");
-        float destroy_time = default(float);
         // Damage is delayed at 500 units per second of travel, for example 0.2 s at a range of
         // 100.
-        destroy_time = dis / 500;
+        float destroy_time = dis / 500;
         yield return new WaitForSeconds(destroy_time);
         plane_info plane_info = null;
         if (enemy) plane_info = (plane_info) enemy.GetComponent("plane_info");
