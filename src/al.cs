@@ -120,7 +120,4 @@ public class al : UnityEngine.MonoBehaviour
          
         return player;
     }
-    public virtual void Main()
-    {
-    }
 }

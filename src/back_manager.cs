@@ -13,10 +13,6 @@ public class back_manager : MonoBehaviour
 	public ReflectionProbe reflectionprobe;
 
 	
-	public back_manager()
-	{
-	}
-	
 	public virtual IEnumerator Start()
 	{
 		Debug.Log("+++ Back_Manager");
@@ -27,9 +23,5 @@ public class back_manager : MonoBehaviour
 		RenderSettings.fogColor = fog_color[id];
 		RenderSettings.fogDensity = Random.Range(0.0003f, 0.0014f);
 		reflectionprobe.RenderProbe();
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

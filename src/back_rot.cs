@@ -4,11 +4,7 @@ using UnityEngine;
 [Serializable]
 public class back_rot : MonoBehaviour
 {
-    public float speed;
-
-    public back_rot() {
-        speed = 0.8f;
-    }
+    public float speed = 0.8f;
 
     public virtual void Update() {
         // Sine plus 5.3 keeps the factor between 4.3 and 6.3, so rotation never reverses.

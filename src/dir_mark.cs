@@ -49,7 +49,4 @@ public class dir_mark : UnityEngine.MonoBehaviour
              
         }
     }
-    public virtual void Main()
-    {
-    }
 }

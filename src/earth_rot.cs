@@ -60,7 +60,4 @@ public class earth_rot : UnityEngine.MonoBehaviour
         euler.y = angle;
         this.transform.eulerAngles = euler;
     }
-    public virtual void Main()
-    {
-    }
 }

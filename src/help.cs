@@ -41,7 +41,4 @@ public class help : UnityEngine.MonoBehaviour
     public virtual void Update()
     {
     }
-    public virtual void Main()
-    {
-    }
 }

@@ -34,10 +34,6 @@ public class mark_sys : MonoBehaviour
 	public plane_info plane_info;
 
 	
-	public mark_sys()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		target_point_all = new GameObject[15];

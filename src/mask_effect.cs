@@ -6,15 +6,11 @@ public class mask_effect : MonoBehaviour
 	public float mask_alpha;
 
 	
-	public mask_effect()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		GetComponent<Renderer>().enabled = true;
 		mask_alpha = 1f;
-		GetComponent<Renderer>().material.color = new Color(r: GetComponent<Renderer>().material.color.r, g: GetComponent<Renderer>().material.color.g, b: GetComponent<Renderer>().material.color.b, a: mask_alpha);
+		GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r, GetComponent<Renderer>().material.color.g, GetComponent<Renderer>().material.color.b, mask_alpha);
 	}
 	
 	public virtual void Update()
@@ -22,7 +18,7 @@ public class mask_effect : MonoBehaviour
 		if (GetComponent<Renderer>().material.color.a != mask_alpha)
 		{
 			float a = Mathf.MoveTowards(GetComponent<Renderer>().material.color.a, mask_alpha, Time.deltaTime * 1.5f);
-			GetComponent<Renderer>().material.color = new Color(r: GetComponent<Renderer>().material.color.r, g: GetComponent<Renderer>().material.color.g, b: GetComponent<Renderer>().material.color.b, a: a);
+			GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r, GetComponent<Renderer>().material.color.g, GetComponent<Renderer>().material.color.b, a);
 		}
 	}
 	
@@ -34,9 +30,5 @@ public class mask_effect : MonoBehaviour
 	public virtual void bright()
 	{
 		mask_alpha = 0f;
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

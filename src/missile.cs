@@ -7,18 +7,11 @@ public class missile : MonoBehaviour
 	public bool isplayer;
 		public GameObject target;
 		public int damage;
-		public float speed ;
-		public float rot ;
-		public float dead_time;
+		public float speed = 50f;
+		public float rot = 11;
+		public float dead_time = 8f;
 		public TrailRenderer trailrender;
 		// Use this for initialization
-		
-		public missile()
-		{
-			speed = 50f;
-			rot = 11;
-			dead_time = 8f;
-		}
 		
 	/// <summary>
 	/// The speed gets a random boost of up to 30%. The lifetime countdown only starts after one

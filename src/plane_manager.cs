@@ -17,10 +17,6 @@ public class plane_manager : MonoBehaviour
 	public Transform[] spawn_pos;
 
 	
-	public plane_manager()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		plane_sys = (plane_sys)gameObject.GetComponent("plane_sys");
@@ -158,9 +154,5 @@ public class plane_manager : MonoBehaviour
 			ai_sys.action = 0;
 		}
 		print("reborn!");
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

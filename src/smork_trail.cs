@@ -8,10 +8,6 @@ public class smork_trail : MonoBehaviour
 	public TrailRenderer trailRenderer;
 
 	
-	public smork_trail()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		GetComponent<Rigidbody>().drag = Random.Range(0f, 1f);
@@ -20,11 +16,7 @@ public class smork_trail : MonoBehaviour
 		trailRenderer.time = 0.3f + Random.value * 4f;
 		GetComponent<Rigidbody>().useGravity = true;
 		trailRenderer.enabled = true;
-		GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(0f - force, force), Random.Range(0f, force), Random.Range(0f - force, force)) * (0.5f + Random.value));
+		GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(-force, force), Random.Range(0f, force), Random.Range(-force, force)) * (0.5f + Random.value));
 		Object.Destroy(gameObject, trailRenderer.endWidth + 2f);
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

@@ -6,10 +6,6 @@ public class weiyan_con : MonoBehaviour
 	public Vector3 localscale;
 
 	
-	public weiyan_con()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		localscale = transform.localScale;
@@ -25,9 +21,5 @@ public class weiyan_con : MonoBehaviour
 		transform.localScale = localscale * Random.Range(0.8f, 1.2f);
 		float z = transform.localScale.z * Random.Range(0.9f, 1.5f);
 		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, z);
-	}
-	
-	public virtual void Main()
-	{
 	}
 }
