@@ -47,8 +47,7 @@ public class cam_sys : MonoBehaviour {
 		sniper_fire_button.SetActive(false);
 		sniper_cancel_button.SetActive(false);
 		
-		float temp;
-		temp = 0;
+		float button_size = 0;
 		
 		// Button size and steering range come from screen height, with integer division. An iPhone
 		// 640 px tall gives a 160 px button and a 128 px touch_range. A 1080 px desktop gives 180
@@ -57,12 +56,12 @@ public class cam_sys : MonoBehaviour {
 		{
 			if(Screen.height < 700)
 			{
-				temp = Screen.height/4;
+				button_size = Screen.height/4;
 				touch_range = Screen.height/5;
 			}
 			else
 			{
-				temp = Screen.height/7;
+				button_size = Screen.height/7;
 				touch_range = Screen.height/10;
 			}
 		}
@@ -70,24 +69,24 @@ public class cam_sys : MonoBehaviour {
 		{
 			if(Screen.height < 500)
 			{
-				temp = Screen.height/4;
+				button_size = Screen.height/4;
 				touch_range = Screen.height/5;
 			}
 			else
 			{
-				temp = Screen.height/6;
+				button_size = Screen.height/6;
 				touch_range = Screen.height/8;
 			}
 		}
 		
-		// Buttons sit in a two-by-two grid in the bottom-right corner, each temp pixels square.
-		fire_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-temp, 0, temp, temp);
+		// Buttons sit in a two-by-two grid in the bottom-right corner, each button_size pixels square.
+		fire_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-button_size, 0, button_size, button_size);
 		
-		sniper_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-temp, temp, temp, temp);
+		sniper_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-button_size, button_size, button_size, button_size);
 		
-		shootgun_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-temp*2, 0, temp, temp);
+		shootgun_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-button_size*2, 0, button_size, button_size);
 		
-		viewback_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-temp*2, temp, temp, temp);
+		viewback_button.GetComponent<GUITexture>().pixelInset = new Rect(Screen.width-button_size*2, button_size, button_size, button_size);
 		
 		// The sniper fire and cancel buttons take the slots of fire and sniper, which are hidden
 		// while sniper mode is on.

@@ -79,17 +79,17 @@ public class missile_con : MonoBehaviour
 	/// </summary>
 	public virtual GameObject check_enemy( GameObject[] enemy_all )
 	{
-		GameObject enemy_del = null;
+		GameObject target = null;
 				if( enemy_all.Length != 1 && is_player )
 				{
-						int random_eve = Random.Range(0 , enemy_all.Length);
-						if( enemy_all[random_eve].transform.root == transform.root )
+						int random_id = Random.Range(0 , enemy_all.Length);
+						if( enemy_all[random_id].transform.root == transform.root )
 						{
-								random_eve +=1;
-								if( random_eve == enemy_all.Length) random_eve = 0;
+								random_id +=1;
+								if( random_id == enemy_all.Length) random_id = 0;
 							
 							}
-						enemy_del = enemy_all[random_eve] ;
+						target = enemy_all[random_id] ;
 						
 					}
 					
@@ -99,13 +99,13 @@ public class missile_con : MonoBehaviour
 							{
 									if( enemy_all[i].transform.root != transform.root )
 									{
-										enemy_del = enemy_all[i];
+										target = enemy_all[i];
 										break;
 										}
 								}
 						}
 				
-					return enemy_del;
+					return target;
 		
 	}
 }
