@@ -15,7 +15,7 @@ public class dir_mark : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         this.dir_mark_all = new UnityEngine.GameObject[20];
-        for(int i = 0; i < 20; i++) 
+        for(int i = 0; i < this.dir_mark_all.Length; i++) 
         {
             this.dir_mark_all[i] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.fk, this.fk.transform.position, this.fk.transform.rotation);
             this.dir_mark_all[i].transform.parent = this.fk.transform.parent;
